@@ -161,6 +161,7 @@ public class MenuScript : MonoBehaviour {
 	void Start() {
 		if (ApplicationModel.menu_type != 1) {
 			if (ApplicationModel.first_gpg_test) {
+				PlayGamesPlatform.Activate();
 				UnityEngine.Social.localUser.Authenticate((bool success) => {
 					ApplicationModel.first_gpg_test = false;
 					ApplicationModel.gpg_connected = success;
