@@ -38,6 +38,7 @@ namespace UnityEngine
         public void SetActive(bool value) { activeSelf = value; }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         public Component AddComponent(Type type)
         {
