@@ -64,6 +64,7 @@ public static class Player
         var playing = Engine.Live<AudioSource>().Where(a => a.isPlaying).Select(a => a.gameObject.name)
             .Concat(Engine.Live<ParticleSystem>().Where(p => p.isPlaying).Select(p => p.gameObject.name));
         s.AppendLine("playing: " + string.Join(", ", playing));
+        foreach (GameObject o in Engine.Live<BoxCollider2D>().Select(c => c.gameObject).Distinct()) s.AppendLine(o.name + " " + (Vector2)o.transform.position);
         return s.ToString();
     }
 

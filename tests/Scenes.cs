@@ -21,6 +21,15 @@ static class Scenes
         Player.Run("frames 1");
     }
 
+    /** The title, a click that starts a run, and one second in which the character lands on the first group */
+    public static GameObject StartRun()
+    {
+        OpenTitle();
+        Player.Run("click Canvas");
+        Player.Run("frames 50");
+        return GameObject.Find("Perso(Clone)");
+    }
+
     public static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
     public static List<GameObject> Grounds() =>
