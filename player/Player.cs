@@ -41,9 +41,10 @@ public static class Player
     public static bool Run(string command)
     {
         string[] words = command.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 2 && words[0] == "click" && GameObject.Find(words[1]) != null)
+        GameObject clicked = words.Length == 2 && words[0] == "click" ? GameObject.Find(words[1]) : null;
+        if (clicked != null)
         {
-            Engine.Click(GameObject.Find(words[1]));
+            Engine.Click(clicked);
             Engine.Frame();
             return true;
         }
