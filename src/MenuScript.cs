@@ -15,9 +15,9 @@ public class MenuScript : MonoBehaviour {
 
 	// Use this for initialization
 	void Awake () {
-		float canvas_height = -0.5f;
-		float canvas_width = -0.5f;
-		float canvas_darkBackground = 0.5f;
+		float canvas_bottom = -0.5f;
+		float canvas_left = -0.5f;
+		float canvas_top = 0.5f;
 
 		ParticleSystem rain = GameObject.Find("Rain").GetComponent<ParticleSystem>();
 		WindZone rain_wind = GameObject.Find("RainWind").GetComponent<WindZone>();
@@ -35,7 +35,7 @@ public class MenuScript : MonoBehaviour {
 
 		Image bird = transform.GetChild(2).GetComponent<Image>();
 		bird.rectTransform.sizeDelta = new Vector2(0.279f * Screen.height, 0.279f * Screen.height);
-		bird.rectTransform.localPosition = new Vector2(0.0f, (0.2f + canvas_height) * Screen.height);
+		bird.rectTransform.localPosition = new Vector2(0.0f, (0.2f + canvas_bottom) * Screen.height);
 
 
 
@@ -51,7 +51,7 @@ public class MenuScript : MonoBehaviour {
 		info.rectTransform.sizeDelta = new Vector2(0.09f * Screen.width, 0.09f * Screen.height);
 		float info_height = Mathf.Min(info.rectTransform.sizeDelta.x, info.rectTransform.sizeDelta.y);
 		float info_position = Mathf.Min(0.037f * Screen.width + (info_height/2.0f), 0.037f * Screen.height + (info_height/2.0f));
-		info.rectTransform.localPosition = new Vector2(info_position + canvas_width * Screen.width, info_position +  canvas_height * Screen.height);
+		info.rectTransform.localPosition = new Vector2(info_position + canvas_left * Screen.width, info_position +  canvas_bottom * Screen.height);
 		heart = transform.GetChild(5).GetComponent<Image>();
 
 
@@ -65,14 +65,14 @@ public class MenuScript : MonoBehaviour {
 			title.text = "JumpLeo!";
 			floor.sprite = sprites[0];
 			floor.rectTransform.sizeDelta = new Vector2(longueur, 0.387f * Screen.height);
-			floor.rectTransform.localPosition = new Vector2(-199.0f * (bird.rectTransform.sizeDelta.y / 190.0f) * 0.3f, (0.4845f + canvas_height) * Screen.height);
+			floor.rectTransform.localPosition = new Vector2(-199.0f * (bird.rectTransform.sizeDelta.y / 190.0f) * 0.3f, (0.4845f + canvas_bottom) * Screen.height);
 
 			heart.enabled = true;
 			dir = false;
 			pos_max = 0.6645f * Screen.height;
 			pos_min = 0.6445f * Screen.height;
 			heart.rectTransform.sizeDelta = new Vector2(0.085f * Screen.height,0.085f * Screen.height);
-			heart.rectTransform.localPosition = new Vector2(0.15f*Screen.height, (pos_max+canvas_height*Screen.height));
+			heart.rectTransform.localPosition = new Vector2(0.15f*Screen.height, (pos_max+canvas_bottom*Screen.height));
 
 			pause.SetActive(false);
 			gameover.SetActive(true);
@@ -80,7 +80,7 @@ public class MenuScript : MonoBehaviour {
 			Text quitt = gameover.transform.GetChild(1).GetComponent<Text>();
 			float left = (0.0666f * Screen.width);
 			RectTransform gameover_rect = gameover.GetComponent<RectTransform>();
-			gameover_rect.localPosition = new Vector2(left+canvas_width*Screen.width, -left+canvas_darkBackground*Screen.height);
+			gameover_rect.localPosition = new Vector2(left+canvas_left*Screen.width, -left+canvas_top*Screen.height);
 			quitb.rectTransform.sizeDelta = new Vector2(0.382f * Screen.width, 0.093f * Screen.height);
 			quitt.rectTransform.sizeDelta = new Vector2(0.382f * Screen.width, 0.093f * Screen.height);
 			quitt.rectTransform.localPosition = new Vector2(0.0f,-0.004f*Screen.height);
@@ -104,11 +104,11 @@ public class MenuScript : MonoBehaviour {
 
 			floor.sprite = sprites[1];
 			floor.rectTransform.sizeDelta = new Vector2(longueur, 0.25f * Screen.height);
-			floor.rectTransform.localPosition = new Vector2(-0.0400f * Screen.height, (0.4145f + canvas_height) * Screen.height);
+			floor.rectTransform.localPosition = new Vector2(-0.0400f * Screen.height, (0.4145f + canvas_bottom) * Screen.height);
 
 			heart.sprite = sprites[5];
 			heart.rectTransform.sizeDelta = new Vector2(0.085f * Screen.height,0.085f * Screen.height);
-			heart.rectTransform.localPosition = new Vector2(0.15f*Screen.height, (0.35f + canvas_height) * Screen.height);
+			heart.rectTransform.localPosition = new Vector2(0.15f*Screen.height, (0.35f + canvas_bottom) * Screen.height);
 
 			pause.SetActive(true);
 
@@ -136,22 +136,20 @@ public class MenuScript : MonoBehaviour {
 			float score_label_y = -0.169f * Screen.height;
 			float width = 0.420f * Screen.width;
 			float height = (restart_y - score_label_y)+thick;
-			float rect_height = height;
 			float left = -0.0708f*Screen.height;
-			float rect_left = left;
 			float rect_width = 0.0f;
-			gameover_rect.sizeDelta = new Vector2(width, rect_height);
-			gameover_rect.localPosition = new Vector2(rect_width, (canvas_darkBackground-0.326f)*Screen.height);
+			gameover_rect.sizeDelta = new Vector2(width, height);
+			gameover_rect.localPosition = new Vector2(rect_width, (canvas_top-0.326f)*Screen.height);
 			restart.rectTransform.sizeDelta = new Vector2(width, thick);
-			restart.rectTransform.localPosition = new Vector2(-rect_width, restart_y+rect_height/2.0f);
+			restart.rectTransform.localPosition = new Vector2(-rect_width, restart_y+height/2.0f);
 			quitb.rectTransform.sizeDelta = new Vector2(width, thick);
-			quitb.rectTransform.localPosition = new Vector2(-rect_width, score_label_y+rect_height/2.0f);
+			quitb.rectTransform.localPosition = new Vector2(-rect_width, score_label_y+height/2.0f);
 
 			gpg.rectTransform.sizeDelta = new Vector2(height, thick);
-			gpg.rectTransform.localPosition = new Vector2(-(rect_width+(width/2.0f)), rect_left+rect_height/2.0f);
+			gpg.rectTransform.localPosition = new Vector2(-(rect_width+(width/2.0f)), left+height/2.0f);
 
 			info1.rectTransform.sizeDelta = new Vector2(height, thick);
-			info1.rectTransform.localPosition = new Vector2(width/2.0f - rect_width, rect_left+rect_height/2.0f);
+			info1.rectTransform.localPosition = new Vector2(width/2.0f - rect_width, left+height/2.0f);
 			gameover.SetActive(false);
 
 			info.sprite = sprites[2];
@@ -204,7 +202,7 @@ public class MenuScript : MonoBehaviour {
 
 			if (data.Valid && data.Scores.Length == 1) {
 				if(data.Scores[0].value > PlayerPrefs.GetFloat("hscore")) {
-					PlayerPrefs.SetFloat("hscore", (float) data.Scores[0].value);
+					PlayerPrefs.SetFloat("hscore", data.Scores[0].value);
 					PlayerPrefs.Save();
 
 				}
