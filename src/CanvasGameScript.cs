@@ -23,18 +23,18 @@ public class CanvasGameScript : MonoBehaviour {
 
         background = transform.GetChild(0).GetComponent<Image>();
 
-        float xs = (float)(Screen.width) / (float)(Screen.height);
+        float screen_ratio = (float)Screen.width / Screen.height;
         float i_width = background.rectTransform.sizeDelta.x;
         float i_height = background.rectTransform.sizeDelta.y;
-        float i = i_width / i_height;
+        float image_ratio = i_width / i_height;
         // The image is scaled to cover the screen at its own aspect. E.g. a 2:1 screen with a
         // 1.5:1 image takes the full width and overflows vertically.
-        if (xs > i)
+        if (screen_ratio > image_ratio)
         {
-            background.rectTransform.sizeDelta = new Vector2(Screen.width, ((float)(Screen.width) / i));
+            background.rectTransform.sizeDelta = new Vector2(Screen.width, Screen.width / image_ratio);
         } else
         {
-            background.rectTransform.sizeDelta = new Vector2(((float)(Screen.height) * i), Screen.height);
+            background.rectTransform.sizeDelta = new Vector2(Screen.height * image_ratio, Screen.height);
         }
 
         alpha = start_alpha;
@@ -46,8 +46,8 @@ public class CanvasGameScript : MonoBehaviour {
 
         // UI sizes scale against an 859 x 537 reference, and the smaller ratio wins so text fits.
         // E.g. 1718 x 537 gives min(2, 1) * 30 = font 30.
-        float ys = (float)(Screen.height) / 537.0f;
-        float xys = (float)(Screen.width) / 859.0f;
+        float ys = Screen.height / 537.0f;
+        float xys = Screen.width / 859.0f;
         int fontSize = (int)(30.0f * Mathf.Min(xys, ys));
 
         Text sc = GameObject.Find("ScoreLabel").GetComponent<Text>();
@@ -73,7 +73,7 @@ public class CanvasGameScript : MonoBehaviour {
         hsc.rectTransform.offsetMin = new Vector2(0.0f, 0.0f);
         hsc.rectTransform.offsetMax = new Vector2(-mx, -m);
 
-        GameObject how2play = GameObject.Find("HowTo").gameObject;
+        GameObject how2play = GameObject.Find("HowTo");
         RectTransform how2playT = how2play.GetComponent<RectTransform>();
         how2playT.sizeDelta = new Vector2(Screen.width, Screen.height);
         how2playT.localPosition = new Vector2(0.0f, (Screen.height / 2) - 100.0f*ys);
@@ -84,7 +84,7 @@ public class CanvasGameScript : MonoBehaviour {
         newColorH2P.a = htpT.color.a;
         htpT.color = newColorH2P;
 
-        GameObject power = GameObject.Find("Power").gameObject;
+        GameObject power = GameObject.Find("Power");
         float p_size = 250.0f * xys;
         // The bar is never thinner than 1 unit.
         float pb_size = Mathf.Max(1.0f, 30.0f * ys);
@@ -195,9 +195,9 @@ public class CanvasGameScript : MonoBehaviour {
             minute = 0;
         }
         int end = 5 * 60;
-        int r = 10+(int)(Mathf.Max(0.0f, (1.0f - ((float)(minute) / (float)(end))))*(168.0f - 10.0f));
-        int g = 73 + (int)(Mathf.Max(0.0f, (1.0f - ((float)(minute) / (float)(end)))) * (225 - 73.0f));
-        int b = 91 + (int)(Mathf.Max(0.0f, (1.0f - ((float)(minute) / (float)(end)))) * (229 - 91.0f));
+        int r = 10+(int)(Mathf.Max(0.0f, (1.0f - ((float)minute / end)))*(168.0f - 10.0f));
+        int g = 73 + (int)(Mathf.Max(0.0f, (1.0f - ((float)minute / end))) * (225 - 73.0f));
+        int b = 91 + (int)(Mathf.Max(0.0f, (1.0f - ((float)minute / end))) * (229 - 91.0f));
         return new Color(r/255.0f, g/255.0f, b/255.0f);
     }
 }
