@@ -54,9 +54,9 @@ public class MainScript : MonoBehaviour {
         boffset = g.GetComponent<BoxCollider2D>().offset;
         // screenx and screeny are the negated world coordinates of the bottom-left corner 10 units
         // out. Fractions map as (p * 2 - 1) * screenx, so p 0.5 lands on the origin.
-        Vector3 scale = GetComponent<Camera>().ScreenToWorldPoint(new Vector3(0, 0, 10));
-        screenx = -scale.x;
-        screeny = -scale.y;
+        Vector3 corner = GetComponent<Camera>().ScreenToWorldPoint(new Vector3(0, 0, 10));
+        screenx = -corner.x;
+        screeny = -corner.y;
         grounds = new List<GameObject>();
         perso = Instantiate(ps, new Vector3((persoX * 2 - 1) * screenx, (persoY * 2 - 1) * screeny, -1f), Quaternion.identity);
         // E.g. persoX 0.25 and screenx 8 give (0.25 - 1) * 8 = -6.
@@ -124,10 +124,10 @@ public class MainScript : MonoBehaviour {
      **/
     private void Update()
     {
-        var g = grounds[ptr].GetComponent<BoxCollider2D>();
+        var col = grounds[ptr].GetComponent<BoxCollider2D>();
         
         //when the block group is outside the screen, instantiate a block group next to the one that is outside
-        if (Camera.main.WorldToScreenPoint(grounds[ptr].transform.position + g.bounds.size).x < -1.0f)
+        if (Camera.main.WorldToScreenPoint(grounds[ptr].transform.position + col.bounds.size).x < -1.0f)
         {
             int nb_blocks = RandomBlocks();
             // The group leaving on the left is reused. Destroy only takes effect at the end of the
@@ -151,8 +151,8 @@ public class MainScript : MonoBehaviour {
 
             float length = bsize.x * nb_blocks;
             Vector2 shift = new Vector2((length - bsize.x) / 2.0f, bsize.y * 0.05f);
-            g.size = new Vector2(length, bsize.y);
-            g.offset = shift + boffset;
+            col.size = new Vector2(length, bsize.y);
+            col.offset = shift + boffset;
             // The previous group in ring order is (ptr - 1 + buffer) % buffer, e.g. ptr 0 with
             // buffer 5 gives 4. ptr then advances and wraps.
             grounds[ptr].transform.position = NewGroundPos(((ptr++) - 1+buffer) % buffer, length, nb_blocks) - shift;
@@ -216,9 +216,9 @@ public class MainScript : MonoBehaviour {
     /**
      * Compute the new position for the new block group
      **/
-    private Vector2 NewGroundPos(int ptr, float length, int factor)
+    private Vector2 NewGroundPos(int prev, float length, int nb_blocks)
     {
-        Vector2 pos = new Vector2(grounds[ptr].transform.position.x, grounds[ptr].transform.position.y);
+        Vector2 pos = new Vector2(grounds[prev].transform.position.x, grounds[prev].transform.position.y);
         Vector2 newpos = new Vector2(-100, -100);
         // This retries until the group lies above the ymin floor. The starting y of -100 forces at
         // least one pass whenever the floor is above -100.
@@ -226,7 +226,7 @@ public class MainScript : MonoBehaviour {
         {
             // Each block over 2 raises the minimum jump length by 0.1, so 4-block groups start 0.2
             // further.
-            float length_jump = UnityEngine.Random.Range(perso.jumpMin * jumpRMin + 0.1f* (factor - 2), perso.jumpMax * jumpRMax);
+            float length_jump = UnityEngine.Random.Range(perso.jumpMin * jumpRMin + 0.1f* (nb_blocks - 2), perso.jumpMax * jumpRMax);
             // Velocities come from the jump force divided by mass over one fixed step. t1 is the
             // time to reach the apex.
             float velocityy = (length_jump * perso.dir.y / mass) * Time.fixedDeltaTime;
