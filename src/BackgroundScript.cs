@@ -32,10 +32,10 @@ public class BackgroundScript : MonoBehaviour
         Vector3 scaler = new Vector3(1.0f, 1.0f, 1.0f);
         float bwidth_s = back.sprite.bounds.size.x;
         float bheight_s = back.sprite.bounds.size.y;
-        float orectoheight = Camera.main.orthographicSize * 2;
-        float orectowidth = orectoheight / Screen.height * Screen.width;
-        scaler.x = orectowidth / bwidth_s;
-        scaler.y = orectoheight / bheight_s;
+        float orthoheight = Camera.main.orthographicSize * 2;
+        float orthowidth = orthoheight / Screen.height * Screen.width;
+        scaler.x = orthowidth / bwidth_s;
+        scaler.y = orthoheight / bheight_s;
         // Both axes scale by the height ratio times 0.8, which keeps the sprite's aspect. E.g.
         // orthographicSize 5 and a sprite 10 units high give 10 / 10 * 0.8 = 0.8.
         Vector3 scalew = new Vector3(0.8f, 0.8f, 1.0f) * scaler.y;
@@ -43,7 +43,7 @@ public class BackgroundScript : MonoBehaviour
         nwidth = bwidth_s * scalew.x;
         // The first copy starts 40 units past the right screen edge. Its y aligns the image's
         // bottom edge with the bottom of a camera centred at y 0.
-        Vector2 pos = new Vector2(40 + orectowidth + nwidth / 2.0f, (bheight - orectoheight) / 2.0f);
+        Vector2 pos = new Vector2(40 + orthowidth + nwidth / 2.0f, (bheight - orthoheight) / 2.0f);
         backs.Add(Instantiate(background, pos, Quaternion.identity));
         backs[0].transform.localScale = scalew;
         // The second copy overlaps the first by 2 units. Update uses the same nwidth - 2 step when
