@@ -25,7 +25,7 @@ public class MenuScript : MonoBehaviour {
 		float longueur = Mathf.Max(Screen.width, Screen.height);
 
 		Image background = transform.GetChild(0).GetComponent<Image>();
-		float canvas_ratio = (float)Screen.width / (float)Screen.height;
+		float canvas_ratio = (float)Screen.width / Screen.height;
 		float sprite_ratio = background.rectTransform.sizeDelta.x / background.rectTransform.sizeDelta.y;
 		if (canvas_ratio > sprite_ratio) {
 			background.rectTransform.sizeDelta = new Vector2(Screen.width, Screen.width / sprite_ratio);
@@ -92,7 +92,7 @@ public class MenuScript : MonoBehaviour {
 
 			background.sprite = sprites[4];
 			background.color = new Color(1.0f, 1.0f, 1.0f, 0.4f);
-			canvas_ratio = (float)Screen.width / (float)Screen.height;
+			canvas_ratio = (float)Screen.width / Screen.height;
 			sprite_ratio = background.sprite.rect.width / background.sprite.rect.height;
 			if (canvas_ratio > sprite_ratio) {
 				background.rectTransform.sizeDelta = new Vector2(Screen.width, Screen.width / sprite_ratio);

@@ -62,8 +62,8 @@ public class PersoScript : MonoBehaviour {
 		bgs = GameObject.Find("Canvas").GetComponent<CanvasGameScript>();
 		howto = GameObject.Find("HowTo").GetComponent<Text>();
 		content = GameObject.Find("Content").GetComponent<Image>();
-		content_height = (15.0f * ((float)Screen.height / 537.0f));
-		content_max_size = (250.0f * ((float)Screen.width / 859.0f));
+		content_height = (15.0f * (Screen.height / 537.0f));
+		content_max_size = (250.0f * (Screen.width / 859.0f));
 		if (PlayerPrefs.HasKey("howto")) {
 			if (PlayerPrefs.GetInt("howto") == 0) {
 				Color txtc = howto.color;
@@ -259,7 +259,7 @@ public class PersoScript : MonoBehaviour {
 	void OnCollisionEnter2D(Collision2D c) {
 		col = c.gameObject;
 		Vector2 colsize = new Vector2(c.collider.bounds.size.x/col.transform.childCount, c.collider.bounds.size.y)/2;
-		Vector2 pcol = (Vector2)c.contacts[0].point - (Vector2)col.transform.position;
+		Vector2 pcol = c.contacts[0].point - (Vector2)col.transform.position;
 		
 		if (Mathf.Abs((pcol.x+colsize.x)/colsize.x)+0.1f < Mathf.Abs((pcol.y-colsize.y)/colsize.y)) {
 			jumpEnable = false;
