@@ -30,10 +30,8 @@ namespace GooglePlayGames.BasicApi
 
     public class LeaderboardScoreData
     {
-        public string Id;
         public bool Valid;
         public IScore[] Scores = new IScore[0];
-        public LeaderboardScoreData(string id) { Id = id; }
     }
 
     /** The editor's client: there is no Play service, so every call is answered as not signed in */
@@ -65,7 +63,7 @@ namespace GooglePlayGames.BasicApi
             LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
         {
             Logger.d("DummyClient: LoadScores " + leaderboardId);
-            callback(new LeaderboardScoreData(leaderboardId));
+            callback(new LeaderboardScoreData());
         }
     }
 }

@@ -8,14 +8,7 @@ namespace GooglePlayGames.Native
     /** The device's client: with no Play service on this machine it answers as DummyClient does */
     public class NativeClient : DummyClient
     {
-        private readonly PlayGamesClientConfiguration mConfiguration;
-        private readonly AndroidClient mAndroidClient;
-
-        public NativeClient(PlayGamesClientConfiguration configuration, AndroidClient androidClient)
-        {
-            mConfiguration = configuration;
-            mAndroidClient = androidClient;
-        }
+        public NativeClient(PlayGamesClientConfiguration configuration, AndroidClient androidClient) { }
     }
 }
 
